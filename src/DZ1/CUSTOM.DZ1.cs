@@ -4,7 +4,6 @@ using System.ComponentModel.Composition;
 using Tekla.Structures.CustomPropertyPlugin;
 using Tekla.Structures.Geometry3d;
 using Tekla.Structures.Model;
-using Tekla.Structures.Model.UI;
 
 namespace CUSTOM.DZ1
 {

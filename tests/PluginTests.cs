@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition.Hosting;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Tekla.Structures.CustomPropertyPlugin;
@@ -78,6 +79,17 @@ namespace CUSTOM.Tests
             Assert.Equal(0.888, weight.GetDoubleProperty(Rebar("12", part)));
             Assert.Equal(0.0, weight.GetDoubleProperty(Rebar("14", part)));
             Assert.Equal(0.0, weight.GetDoubleProperty(part.Identifier.ID));
+            // The file's dot decimals read the same under a comma decimal locale.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(0.888, weight.GetDoubleProperty(Rebar("12", part)));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

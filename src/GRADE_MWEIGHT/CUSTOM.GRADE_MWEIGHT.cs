@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel.Composition;
+using System.Globalization;
 using Tekla.Structures.CustomPropertyPlugin;
 using Tekla.Structures.Model;
 using System.IO;
@@ -48,9 +49,8 @@ namespace CUSTOM.GRADE_MWEIGHT
 
                 if (lines.Length > 7 && lines[2] == group.Size)
                 {
-                    // Parsed with the current culture, so a comma decimal locale can misread the
-                    // value.
-                    return Convert.ToDouble(lines[7]);
+                    // The file has dot decimals, whatever the current culture.
+                    return Convert.ToDouble(lines[7], CultureInfo.InvariantCulture);
                 }
                 
             }

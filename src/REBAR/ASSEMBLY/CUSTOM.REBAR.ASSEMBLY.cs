@@ -13,7 +13,7 @@ namespace CUSTOM.REBAR.ASSEMBLY
     [ExportMetadata("CustomProperty", "CUSTOM.REBAR.ASSEMBLY")]
     // For more info on custom properties in Tekla Structures, please refer to
     // https://developer.tekla.com/tedocs/pages/ui/documentation/custom-properties-using-c-plug-ins-tutorial
-    class Thick : ICustomPropertyPlugin
+    class RebarAssemblyPosition : ICustomPropertyPlugin
     {
         public int GetIntegerProperty(int objectId)
         {
@@ -38,14 +38,14 @@ namespace CUSTOM.REBAR.ASSEMBLY
             RebarGroup rebar = mObject as RebarGroup;
             // Father is read before the null check, so the null-conditional is what keeps a null
             // rebar from throwing here.
-            Part ass_pos = rebar?.Father as Part;
+            Part father = rebar?.Father as Part;
             if (rebar == null)
             {
                 return Result;
             }
 
             // If ASSEMBLY_POS is not found, Result keeps whatever it held before the call.
-            ass_pos?.GetAssembly().GetReportProperty("ASSEMBLY_POS", ref Result);
+            father?.GetAssembly().GetReportProperty("ASSEMBLY_POS", ref Result);
             
             return Result;
         }

@@ -44,13 +44,13 @@ namespace CUSTOM.GRADE_MWEIGHT
             {
                 // Whitespace runs are collapsed so Split yields one field per column, with column
                 // 2 the size and column 7 the weight per length.
-                var newline = Regex.Replace(infoline, @"\s+", " ");
-                var lines = newline.Split();
+                var line = Regex.Replace(infoline, @"\s+", " ");
+                var columns = line.Split();
 
-                if (lines.Length > 7 && lines[2] == group.Size)
+                if (columns.Length > 7 && columns[2] == group.Size)
                 {
                     // The file has dot decimals, whatever the current culture.
-                    return Convert.ToDouble(lines[7], CultureInfo.InvariantCulture);
+                    return Convert.ToDouble(columns[7], CultureInfo.InvariantCulture);
                 }
                 
             }

@@ -33,14 +33,14 @@ namespace CUSTOM.DZ1
         {
             double value = 0;
             ModelObject mObject = model.SelectModelObject(new Tekla.Structures.Identifier(objectId));
-            ContourPlate detail = mObject as ContourPlate;
-            if (detail == null)
+            ContourPlate plate = mObject as ContourPlate;
+            if (plate == null)
             {
                 return value;
             }
-            ArrayList contour = detail.Contour.ContourPoints;
+            ArrayList contour = plate.Contour.ContourPoints;
             // Assumes at least one contour point; an empty contour throws here.
-            value = (((ContourPoint)contour[0]).Chamfer.DZ1);
+            value = ((ContourPoint)contour[0]).Chamfer.DZ1;
             foreach (ContourPoint cp in contour)
             {
                 // Any corner differing from the first gives -1, meaning the chamfer height is not
